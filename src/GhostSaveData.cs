@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
+using ProtoBuf.Meta;
 
 namespace SerializerData
 {
@@ -38,11 +39,17 @@ namespace SerializerData
     public class Timeline
     {
 
+        // Unity's Vector2 has no contract, so protobuf-net is told its fields once, before any save or load.
+        static Timeline()
+        {
+            RuntimeTypeModel.Default.Add(typeof(Vector2), false).Add("x", "y");
+        }
+
         /// <summary>
-        /// Parameterless constructor for deserialization; it leaves both lists null until they are
-        /// filled.
+        /// Parameterless constructor, also used for deserialization; it starts with empty lists that
+        /// loaded snapshots are added to.
         /// </summary>
-        public Timeline() { }
+        public Timeline() : this(0) { }
 
         public Timeline(int initialCapacity = 0) {
             _data = new List<GhostData>(initialCapacity);
