@@ -39,7 +39,8 @@ namespace SerializerData
     public class Timeline
     {
 
-        // Unity's Vector2 has no contract, so protobuf-net is told its fields once, before any save or load.
+        // Unity's Vector2 has no contract, so protobuf-net is told its fields once, before any save
+        // or load.
         static Timeline()
         {
             RuntimeTypeModel.Default.Add(typeof(Vector2), false).Add("x", "y");
