@@ -141,12 +141,12 @@ namespace SerializerData
                 else if (time < times[t])
                 {
                     // take 2 points between the requested time and interpolate
-                    float timepassed = times[t - 1];
+                    float previousTime = times[t - 1];
                     // Never zero here, because Add never stores two snapshots with the same time.
-                    float timesinceStart = times[t] - timepassed;
+                    float timeBetween = times[t] - previousTime;
                     // Fraction of the way between the two snapshots, e.g. times 1.0 and 3.0 with
                     // time 2.5 give 0.75.
-                    float normTime = (time - timepassed) / timesinceStart;
+                    float normTime = (time - previousTime) / timeBetween;
 
                     return GhostData.Lerp(_data[t - 1], _data[t], normTime);
                 }
